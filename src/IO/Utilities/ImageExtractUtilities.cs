@@ -1,0 +1,10 @@
+namespace Elnerex.IO.Utilities
+{
+    public class ImageExtractUtilities
+    {
+        public static IImageExtractor CreateRTFImageExtractor()
+        {
+            return new RtfImageExtractor();
+        }
+    }
+}
