@@ -10,7 +10,7 @@ public static class EnumUtilities
     public static T Parse<T>(string value, T defaultValue) where T : struct
     {
         var result = defaultValue;
-        Enum.TryParse(value, true, out result);
+        if (!Enum.TryParse(value, true, out result)) result = defaultValue;
         return result;
     }
 

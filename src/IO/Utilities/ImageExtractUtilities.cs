@@ -1,3 +1,5 @@
+using Elnerex.IO.Utilities.Converters;
+
 namespace Elnerex.IO.Utilities
 {
     public class ImageExtractUtilities

@@ -1,0 +1,6 @@
+namespace Elnerex.IO.Log;
+
+public enum LogLevel
+{
+    LogError
+}
