@@ -51,7 +51,7 @@ public static class FileUtilities
     public static void DeleteEmptyDirectory(string directoryPath)
     {
         if (IsEmptyDirectory(directoryPath))
-            try { Directory.Delete(directoryPath); } 
+            try { Directory.Delete(directoryPath, true); } 
             catch (Exception) {}
     }
 
