@@ -26,18 +26,22 @@ namespace Aspose.Words.Drawing
 
         internal bool IsJpeg => ImageBytes.Length > 1 && ImageBytes[0] == 0xFF && ImageBytes[1] == 0xD8;
 
-        public ImageSize ImageSize
+        /// <summary>
+        /// Read from the image once, on first use.
+        /// </summary>
+        public ImageSize ImageSize => m_imageSize ??= ReadImageSize();
+
+        private ImageSize ReadImageSize()
         {
-            get
+            // An image that tells no resolution (0) is taken at 96 dpi.
+            using (Image image = Image.FromStream(new MemoryStream(ImageBytes)))
             {
-                // An image that tells no resolution (0) is taken at 96 dpi.
-                using (Image image = Image.FromStream(new MemoryStream(ImageBytes)))
-                {
-                    return new ImageSize(image.HorizontalResolution > 0 ? image.HorizontalResolution : 96,
-                                         image.VerticalResolution > 0 ? image.VerticalResolution : 96);
-                }
+                return new ImageSize(image.HorizontalResolution > 0 ? image.HorizontalResolution : 96,
+                                     image.VerticalResolution > 0 ? image.VerticalResolution : 96);
             }
         }
+
+        private ImageSize m_imageSize;
     }
 
     public class ImageSize
