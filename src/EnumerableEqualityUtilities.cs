@@ -91,6 +91,8 @@ public class EnumerableEqualityComparer<Item> : IEqualityComparer<IEnumerable<It
 
     public int GetHashCode(IEnumerable<Item> items)
     {
+        if (CountNullAsEmptyCollection && items?.Any() != true)
+            return 0;
         return UnorderedEquality ?
             EnumerableEqualityUtilities.GetUnorderedHashCode(items, ItemComparer) :
             EnumerableEqualityUtilities.GetHashCode(items, ItemComparer);

@@ -19,6 +19,11 @@ public class EnumerableEqualityUtilitiesTests
         Assert.True(EnumerableEqualityUtilities.Equals(null, E, nullAsEmpty: true));
         Assert.False(EnumerableEqualityUtilities.UnorderedEquals(E, null));
         Assert.True(EnumerableEqualityUtilities.UnorderedEquals(E, null, nullAsEmpty: true));
+        foreach (var unordered in new[] { false, true })
+        {
+            var comparer = new EnumerableEqualityComparer<int> { CountNullAsEmptyCollection = true, UnorderedEquality = unordered };
+            Assert.Contains(null, new HashSet<IEnumerable<int>>(comparer) { E });
+        }
     }
 
     [Fact]

@@ -41,6 +41,8 @@ public class FileUtilitiesTests : IDisposable
         Assert.False(FileUtilities.IsPathEquals(dir, null));
         Assert.False(FileUtilities.IsValidPath("a/b"));
         Assert.True(FileUtilities.IsValidPath("a/b", true));
+        Assert.True(FileUtilities.IsAbsolutePath(dir));
+        Assert.False(FileUtilities.IsAbsolutePath("a/b"));
         Assert.Equal("ab", FileUtilities.RemoveInvalidPathSymbols("a" + Path.GetInvalidPathChars()[0] + "b"));
     }
 

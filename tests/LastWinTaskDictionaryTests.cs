@@ -22,6 +22,9 @@ public class LastWinTaskDictionaryTests
         await Assert.ThrowsAnyAsync<OperationCanceledException>(() => t1);
         await Assert.ThrowsAnyAsync<OperationCanceledException>(() => t2);
         await Assert.ThrowsAsync<IOException>(() => d.RunActionTask(1, ct => Task.FromException<int>(new IOException())));
+        var foreign = d.RunActionTask(1, ct => Task.FromCanceled<int>(new CancellationToken(true)));
+        await Task.WhenAny(foreign);
+        Assert.True(foreign.IsCanceled);
         var tasks = new[] { d.RunActionTask(1, ct => After(-1, 1, ct)), d.RunActionTask(2, ct => After(-1, 2, ct)) };
         d.CancelAllActionTasks();
         foreach (var t in tasks)

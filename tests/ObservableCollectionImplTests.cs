@@ -12,5 +12,7 @@ public class ObservableCollectionImplTests
         c.Add(5);
         Assert.Equal(NotifyCollectionChangedAction.Add, args.Action);
         Assert.Equal(5, args.NewItems[0]);
+        Assert.Equal(1, c.Count);
+        Assert.Equal(5, c[0]);
     }
 }

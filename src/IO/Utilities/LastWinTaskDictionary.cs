@@ -79,7 +79,10 @@ namespace Elnerex.IO.Utilities
 						}
 						else if (r.IsCanceled)
 						{
-							ret = TaskUtilities.CreateCanceledTask<TResult>(tokenSource.Token);
+							// The action may end cancelled by a token other than this source's.
+							ret = tokenSource.IsCancellationRequested ?
+								TaskUtilities.CreateCanceledTask<TResult>(tokenSource.Token) :
+								TaskUtilities.CreateCanceledTask<TResult>();
 						}
 						else
 						{
