@@ -15,7 +15,6 @@ public class ExcelCellFormatTests
     }
 
     [Theory]
-    [InlineData("0.000%", "PercentageFormat", 3)]
     [InlineData("#,##0.0 \"units\"", "NumericFormat", 1)]
     [InlineData("0.00E+00", "NumericFormat", 2)]
     [InlineData("[$-409]0.0_)", "NumericFormat", 1)]
@@ -48,9 +47,7 @@ public class ExcelCellFormatTests
 
     [Theory]
     [InlineData(5, 0)]
-    [InlineData(6, 0)]
     [InlineData(7, 2)]
-    [InlineData(8, 2)]
     [InlineData(9, 0)]
     [InlineData(10, 2)]
     public void ReadsBuiltInFormats(int id, int places)

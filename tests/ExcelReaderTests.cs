@@ -43,7 +43,7 @@ public class ExcelReaderTests : IDisposable
     [InlineData("a.xls", 255, 65535)]
     public async Task OpensFromPathAndStream(string name, int maxColumn, int maxRow)
     {
-        var path = Write(name, (wb, s) => { C(s, 4, 2).SetCellValue("x"); wb.CreateSheet("S2"); });
+        var path = Write(name, (wb, s) => { C(s, 4, 2).SetCellValue("x"); C(s, 9, 8).CellStyle = wb.CreateCellStyle(); wb.CreateSheet("S2"); });
         using var byPath = GridGadget.CreateWorkbookReader(path);
         using var stream = File.OpenRead(path);
         using var byStream = GridGadget.CreateWorkbookReader(stream);
@@ -53,6 +53,8 @@ public class ExcelReaderTests : IDisposable
             Assert.Equal((path, maxColumn, maxRow), (r.Path, r.MaxColumnIndex, r.MaxRowIndex));
             Assert.Equal(new[] { "S1 5 3", "S2 0 0" }, r.Sheets.Select(x => $"{x.Name} {x.RowsCount} {x.ColumnsCount}"));
         }
+
+        Assert.True(stream.CanRead);
     }
 
     [Fact]
@@ -97,8 +99,8 @@ public class ExcelReaderTests : IDisposable
     {
         var g = await Open(Write("h.xlsx", (wb, s) =>
         {
-            var links = new[] { (HyperlinkType.Url, "http://example.com/p#top"), (HyperlinkType.File, "docs/r.txt"), (HyperlinkType.Email, "mailto:a@b.c") };
-            for (var i = 0; i < 3; i++)
+            var links = new[] { (HyperlinkType.Url, "http://example.com/p#top"), (HyperlinkType.File, "docs/r.txt"), (HyperlinkType.Email, "mailto:a@b.c"), (HyperlinkType.Document, "'Second'!A1") };
+            for (var i = 0; i < 4; i++)
             {
                 var c = C(s, i, 0);
                 c.SetCellValue("a<b");
@@ -109,8 +111,9 @@ public class ExcelReaderTests : IDisposable
         Assert.Equal("<a href=\"http://example.com/p#top\">a&lt;b</a>", g.GetCellValueAsHTML(0, 0, true));
         Assert.Equal($"<a href=\"{new Uri(Path.Combine(dir, "docs", "r.txt")).AbsoluteUri}\">a&lt;b</a>", g.GetCellValueAsHTML(1, 0, true));
         Assert.Equal("a&lt;b", g.GetCellValueAsHTML(2, 0, true));
-        Assert.True(g.HasCellHyperlinkValue(2, 0));
-        Assert.False(g.HasCellHyperlinkValue(3, 0));
+        Assert.Equal("a&lt;b", g.GetCellValueAsHTML(3, 0, true));
+        Assert.True(g.HasCellHyperlinkValue(3, 0));
+        Assert.False(g.HasCellHyperlinkValue(4, 0));
     }
 
     [Theory]
@@ -128,10 +131,21 @@ public class ExcelReaderTests : IDisposable
                 c.CellStyle.FillForegroundColor = IndexedColors.Red.Index;
             c.CellStyle.FillPattern = FillPattern.SolidForeground;
             C(s, 0, 1).SetCellValue(1);
+            var t = C(s, 0, 2);
+            t.SetCellValue(5);
+            if (wb is XSSFWorkbook w)
+            {
+                // a theme colour, with a theme part that has no colour scheme
+                w.GetStylesSource().EnsureThemesTable();
+                t.CellStyle = w.CreateCellStyle();
+                t.CellStyle.FillPattern = FillPattern.SolidForeground;
+                ((XSSFCellStyle)t.CellStyle).SetFillForegroundColor(new XSSFColor { Theme = 4 });
+            }
         }));
         Assert.True(g.HasCellBackgroundColor(0, 0));
         Assert.Equal(Color.Red.ToArgb(), g.GetCellBackgroundColor(0, 0).ToArgb());
         Assert.False(g.HasCellBackgroundColor(0, 1));
+        Assert.Equal((Integer, false), (g.GetCellValueType(0, 2), g.HasCellBackgroundColor(0, 2)));
         Assert.False(g.HasCellBackgroundColor(5, 5));
     }
 }

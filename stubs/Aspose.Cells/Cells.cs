@@ -1,5 +1,6 @@
 // Stand-in for Aspose.Cells over NPOI: the cells of a sheet.
 using System;
+using System.Linq;
 using NPOI.SS.UserModel;
 
 namespace Aspose.Cells
@@ -12,22 +13,22 @@ namespace Aspose.Cells
             m_formatter = formatter;
             foreach (IRow row in sheet)
             {
-                // LastCellNum is one past the last cell's index, -1 for a row without cells
-                if (row.LastCellNum > 0)
+                // a blank cell that carries only a style holds no data
+                foreach (ICell cell in row.Cells.Where(c => c.CellType != CellType.Blank))
                 {
                     MaxDataRow = Math.Max(MaxDataRow, row.RowNum);
-                    MaxDataColumn = Math.Max(MaxDataColumn, row.LastCellNum - 1);
+                    MaxDataColumn = Math.Max(MaxDataColumn, cell.ColumnIndex);
                 }
             }
         }
 
         /// <summary>
-        /// The last row index holding a cell, -1 when the sheet is empty.
+        /// The last row index holding data, -1 when the sheet is empty.
         /// </summary>
         public int MaxDataRow { get; } = -1;
 
         /// <summary>
-        /// The last column index holding a cell, -1 when the sheet is empty.
+        /// The last column index holding data, -1 when the sheet is empty.
         /// </summary>
         public int MaxDataColumn { get; } = -1;
 

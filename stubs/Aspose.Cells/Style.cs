@@ -1,4 +1,5 @@
 // Stand-in for Aspose.Cells over NPOI: a cell's number format and fill colour.
+using System;
 using System.Drawing;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
@@ -27,11 +28,18 @@ namespace Aspose.Cells
 
             if (style.FillPattern != FillPattern.NoFill)
             {
-                var color = style.FillForegroundColorColor;
-                var rgb = (color as XSSFColor)?.GetRgbWithTint() ?? color?.RGB;
-                if (rgb != null)
+                try
                 {
-                    ForegroundColor = Color.FromArgb(rgb[0], rgb[1], rgb[2]);
+                    var color = style.FillForegroundColorColor;
+                    var rgb = (color as XSSFColor)?.GetRgbWithTint() ?? color?.RGB;
+                    if (rgb != null)
+                    {
+                        ForegroundColor = Color.FromArgb(rgb[0], rgb[1], rgb[2]);
+                    }
+                }
+                catch (NullReferenceException)
+                {
+                    // NPOI throws for a theme colour the workbook's theme cannot resolve: no fill
                 }
             }
         }

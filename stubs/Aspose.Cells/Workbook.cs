@@ -12,7 +12,11 @@ namespace Aspose.Cells
     {
         public Workbook(Stream stream)
         {
-            m_workbook = WorkbookFactory.Create(stream);
+            // NPOI closes the stream it reads: give it a copy, the caller's stream stays open
+            var copy = new MemoryStream();
+            stream.CopyTo(copy);
+            copy.Position = 0;
+            m_workbook = WorkbookFactory.Create(copy);
             var formatter = new DataFormatter { UseCachedValuesForFormulaCells = true };
             Worksheets = new WorksheetCollection(Enumerable.Range(0, m_workbook.NumberOfSheets).Select(i => new Worksheet(m_workbook.GetSheetAt(i), formatter)).ToList());
             Settings = new WorkbookSettings(m_workbook.SpreadsheetVersion);

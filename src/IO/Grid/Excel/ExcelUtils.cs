@@ -27,7 +27,8 @@ namespace Elnerex.IO.Grid.Excel
         {
             if (!Uri.TryCreate(hyperLink, UriKind.Absolute, out var uri))
             {
-                return FileUtilities.IsValidPath(hyperLink, true) ? HyperLinkType.FilePath : HyperLinkType.Other;
+                // a place in the workbook, such as 'Second'!A1 or Sheet2!B3, is no file
+                return FileUtilities.IsValidPath(hyperLink, true) && !Regex.IsMatch(hyperLink, @"^('([^']|'')+'|[^'\\/:]+)!\$?[A-Za-z]+\$?\d") ? HyperLinkType.FilePath : HyperLinkType.Other;
             }
 
             if (uri.Scheme == Uri.UriSchemeFtp)
