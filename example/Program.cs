@@ -24,8 +24,7 @@ namespace Example
             var extension = Path.GetExtension(path).ToLowerInvariant();
             if (extension == ".html" || extension == ".rtf")
             {
-                ConvertToRtf(path, extension == ".html" ? ConversionFormat.HTMLToRTF : ConversionFormat.RTFToRTF);
-                return 0;
+                return ConvertToRtf(path, extension == ".html" ? ConversionFormat.HTMLToRTF : ConversionFormat.RTFToRTF) ? 0 : 1;
             }
 
             return PrintWorkbook(path) ? 0 : 1;
@@ -61,19 +60,30 @@ namespace Example
             return true;
         }
 
-        private static void ConvertToRtf(string path, ConversionFormat format)
+        private static bool ConvertToRtf(string path, ConversionFormat format)
         {
             var name = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(path)), Path.GetFileNameWithoutExtension(path));
             var outputPath = name + ".out.rtf";
             var converter = FormatConverterUtilities.CreateRTFFormatConverter(format);
+            // Converted in memory, so that a file that cannot be converted leaves no output file.
+            var output = new MemoryStream();
             using (var input = File.OpenRead(path))
-            using (var output = File.Create(outputPath))
             {
                 converter.Input = input;
                 converter.Output = output;
                 converter.ConversionOptions = new RTFConversionOptions { RemoveFields = true };
-                converter.Convert();
+                try
+                {
+                    converter.Convert();
+                }
+                catch (Exception)
+                {
+                    Console.Error.WriteLine($"{path}: not a file that can be converted to RTF");
+                    return false;
+                }
             }
+
+            File.WriteAllBytes(outputPath, output.ToArray());
 
             Console.WriteLine($"wrote {outputPath}");
             using (var rtf = File.OpenRead(outputPath))
@@ -85,6 +95,8 @@ namespace Example
                     Console.WriteLine($"wrote {imagePath}");
                 }
             }
+
+            return true;
         }
     }
 }

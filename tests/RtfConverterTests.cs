@@ -65,7 +65,6 @@ public class RtfConverterTests
 
     [Theory]
     [InlineData(null, @"\u953?")]
-    [InlineData(1251, @"\u1081?")]
     public void RtfToRtfRemovesFields(int? codePage, string accent)
     {
         string rtf = Convert(Create(ConversionFormat.RTFToRTF, FieldRtf, true,
@@ -75,6 +74,25 @@ public class RtfConverterTests
         Assert.DoesNotContain("MERGEFIELD", rtf);
         Assert.DoesNotContain("Hidden", rtf);
     }
+
+    [Theory, InlineData(false), InlineData(true)]
+    public void RtfKeepsCharactersAndSeparators(bool removeFields) =>
+        Assert.EndsWith(@";}} don\u8217?t a\u8212?b one\u160?two \u8216?\u8220?\u8221?\u8211?\u8226?A1\tab B1\tab \par after\par P\par S}",
+            Convert(Create(ConversionFormat.RTFToRTF, @"{\rtf1{\header H}{\footer F}don\rquote t a\emdash b one\~two \lquote\ldblquote\rdblquote\endash\bullet A1\cell B1\cell\row after\page P\sect S}",
+                removeFields)).Replace("\r\n", " "));
+
+    [Fact]
+    public void RtfRoundTripKeepsText() =>
+        Assert.EndsWith(@";}} A\tab B\line C\par \par D  E\par }",
+            Convert(Create(ConversionFormat.RTFToRTF, @"{\rtf1 A\tab B\line C\par\par D  E\par}", true)).Replace("\r\n", " "));
+
+    [Fact]
+    public void RtfKeepsItsOwnCodePage() =>
+        Assert.Contains(@"Caf\u233?", Convert(Create(ConversionFormat.RTFToRTF, @"{\rtf1\ansicpg1252 Caf\'e9}", false, Encoding.GetEncoding(1251))));
+
+    [Fact]
+    public void PlainTextIsHtmlBody() =>
+        Assert.EndsWith("\r\nPlain text}", Convert(Create(ConversionFormat.HTMLToRTF, "Plain\n text", false)));
 
     [Fact]
     public void ConvertWithoutStreamsThrows()

@@ -71,7 +71,7 @@ namespace Aspose.Words
                     : LoadFormat.Html;
             }
             m_nodes = format == LoadFormat.Rtf
-                ? RtfFormat.Read(data, loadOptions.Encoding)
+                ? RtfFormat.Read(data)
                 : HtmlFormat.Read(data, loadOptions.Encoding, format == LoadFormat.Mhtml);
             OriginalLoadFormat = format;
         }

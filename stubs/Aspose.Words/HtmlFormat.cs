@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -16,7 +15,7 @@ namespace Aspose.Words
     {
         /// <summary>
         /// Reads text, paragraphs, links as HYPERLINK fields and data: URI pictures; head, script
-        /// and style are skipped. Input without any element throws.
+        /// and style are skipped. Text without tags is the text of the body.
         /// </summary>
         internal static List<Node> Read(byte[] data, Encoding encoding, bool isMhtml)
         {
@@ -32,36 +31,37 @@ namespace Aspose.Words
             }
             HtmlDocument document = new HtmlDocument();
             document.LoadHtml(html);
-            if (!document.DocumentNode.Descendants().Any(n => n.NodeType == HtmlNodeType.Element))
-            {
-                throw new FormatException("The input is not HTML.");
-            }
             HtmlFormat reader = new HtmlFormat();
             reader.ReadChildren(document.DocumentNode);
             return reader.m_nodes;
         }
 
         /// <summary>
-        /// Writes each field as its result.
+        /// Writes each field as its result, and spaces and tabs as character references, which
+        /// reading does not collapse. Text after the last paragraph break stays outside any p.
         /// </summary>
         internal static void WriteMhtml(IEnumerable<Node> nodes, Stream stream)
         {
-            StringBuilder html = new StringBuilder("MIME-Version: 1.0\r\nContent-Type: text/html; charset=\"utf-8\"\r\n\r\n<html><body><p>");
+            StringBuilder html = new StringBuilder("MIME-Version: 1.0\r\nContent-Type: text/html; charset=\"utf-8\"\r\n\r\n<html><body>");
+            StringBuilder paragraph = new StringBuilder();
             foreach (Node node in Document.WithoutFields(nodes))
             {
                 if (node is Shape shape)
                 {
-                    html.Append($"<img src=\"data:image/{(shape.ImageData.IsJpeg ? "jpeg" : "png")};base64,")
+                    paragraph.Append($"<img src=\"data:image/{(shape.ImageData.IsJpeg ? "jpeg" : "png")};base64,")
                         .Append(Convert.ToBase64String(shape.ImageData.ImageBytes)).Append("\">");
+                }
+                else if (node.NodeType == NodeType.Run)
+                {
+                    paragraph.Append(Regex.Replace(WebUtility.HtmlEncode(node.Text), "[ \t]", m => $"&#{(int) m.Value[0]};").Replace("\v", "<br>"));
                 }
                 else
                 {
-                    html.Append(node.NodeType == NodeType.Run
-                                    ? WebUtility.HtmlEncode(node.Text).Replace("\v", "<br>")
-                                    : "</p>\r\n<p>");
+                    html.Append("<p>").Append(paragraph).Append("</p>\r\n");
+                    paragraph.Clear();
                 }
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(html.Append("</p></body></html>").ToString());
+            byte[] bytes = Encoding.UTF8.GetBytes(html.Append(paragraph).Append("</body></html>").ToString());
             stream.Write(bytes, 0, bytes.Length);
         }
 
@@ -93,7 +93,7 @@ namespace Aspose.Words
                 case "style":
                     break;
                 case "br":
-                    m_nodes.Add(new Node(NodeType.ParagraphBreak));
+                    m_nodes.Add(new Node(NodeType.Run, "\v"));
                     break;
                 case "img":
                     if (dataUri.Success)
@@ -115,7 +115,12 @@ namespace Aspose.Words
                         EndParagraph();
                     }
                     ReadChildren(element);
-                    if (isBlock)
+                    if (element.Name == "p")
+                    {
+                        // Even an empty p is a paragraph.
+                        m_nodes.Add(new Node(NodeType.ParagraphBreak));
+                    }
+                    else if (isBlock)
                     {
                         EndParagraph();
                     }

@@ -8,7 +8,7 @@ namespace Aspose.Words.Loading
         public LoadFormat LoadFormat { get; set; } = LoadFormat.Auto;
 
         /// <summary>
-        /// Decodes HTML and RTF \'hh bytes; when null, HTML is UTF-8 and RTF uses its \ansicpg.
+        /// Decodes HTML; when null, HTML is UTF-8. RTF always uses its own \ansicpg.
         /// </summary>
         public Encoding Encoding { get; set; }
     }

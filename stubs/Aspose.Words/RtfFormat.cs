@@ -11,16 +11,17 @@ namespace Aspose.Words
     internal class RtfFormat
     {
         /// <summary>
-        /// Reads text, \par, \line, \tab, \'hh, \uN, fields and PNG or JPEG pictures; tables,
-        /// \info, {\nonshppict } and unknown {\* } destinations are skipped.
+        /// Reads text, \par, \line, \tab, \'hh (in its \ansicpg), \uN, \~, typographic characters,
+        /// cells as tabs, rows, \page and \sect as paragraph breaks, fields and PNG or JPEG pictures;
+        /// \info, headers, footers, {\nonshppict } and unknown {\* } destinations are skipped.
         /// </summary>
-        internal static List<Node> Read(byte[] data, Encoding encoding)
+        internal static List<Node> Read(byte[] data)
         {
             if (!Encoding.ASCII.GetString(data, 0, Math.Min(data.Length, 5)).Equals("{\\rtf"))
             {
                 throw new FormatException("The input is not RTF.");
             }
-            return new RtfFormat(encoding).Parse(data);
+            return new RtfFormat().Parse(data);
         }
 
         internal static void Write(IEnumerable<Node> nodes, Stream stream)
@@ -61,12 +62,6 @@ namespace Aspose.Words
             }
             byte[] bytes = Encoding.ASCII.GetBytes(rtf.Append('}').ToString());
             stream.Write(bytes, 0, bytes.Length);
-        }
-
-        private RtfFormat(Encoding encoding)
-        {
-            m_encoding = encoding ?? Encoding.GetEncoding(1252);
-            m_encodingIsSet = encoding != null;
         }
 
         /// <summary>
@@ -144,6 +139,10 @@ namespace Aspose.Words
                     {
                         AddChar(group, c);
                     }
+                    else if (c == '~')
+                    {
+                        AddChar(group, '\u00A0');
+                    }
                 }
                 else if (c != '\r' && c != '\n')
                 {
@@ -181,13 +180,15 @@ namespace Aspose.Words
                 case "stylesheet":
                 case "info":
                 case "nonshppict":
+                case "header":
+                case "footer":
                     group.Skip = true;
                     break;
                 case "shppict":
                 case "fldinst":
                     break;
                 case "ansicpg":
-                    if (!m_encodingIsSet && parameter.HasValue)
+                    if (parameter.HasValue)
                     {
                         m_encoding = Encoding.GetEncoding(parameter.Value);
                     }
@@ -201,12 +202,16 @@ namespace Aspose.Words
                     m_skipChars = group.Uc;
                     break;
                 case "par":
+                case "row":
+                case "page":
+                case "sect":
                     AddNode(new Node(NodeType.ParagraphBreak));
                     break;
                 case "line":
                     AddChar(group, '\v');
                     break;
                 case "tab":
+                case "cell":
                     AddChar(group, '\t');
                     break;
                 case "field":
@@ -222,6 +227,12 @@ namespace Aspose.Words
                 case "pngblip":
                 case "jpegblip":
                     group.PictIsImage = true;
+                    break;
+                default:
+                    if (s_characters.TryGetValue(word, out char character))
+                    {
+                        AddChar(group, character);
+                    }
                     break;
             }
             // An unknown {\* } destination is skipped whole.
@@ -269,11 +280,16 @@ namespace Aspose.Words
             }
         }
 
+        private static readonly Dictionary<string, char> s_characters = new Dictionary<string, char>
+        {
+            ["lquote"] = '\u2018', ["rquote"] = '\u2019', ["ldblquote"] = '\u201C', ["rdblquote"] = '\u201D',
+            ["endash"] = '\u2013', ["emdash"] = '\u2014', ["bullet"] = '\u2022'
+        };
+
         private readonly List<Node> m_nodes = new List<Node>();
         private readonly StringBuilder m_text = new StringBuilder();
         private readonly List<byte> m_bytes = new List<byte>();
-        private Encoding m_encoding;
-        private readonly bool m_encodingIsSet;
+        private Encoding m_encoding = Encoding.GetEncoding(1252);
         private int m_skipChars;
     }
 }
