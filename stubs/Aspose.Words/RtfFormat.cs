@@ -181,7 +181,13 @@ namespace Aspose.Words
                 case "info":
                 case "nonshppict":
                 case "header":
+                case "headerl":
+                case "headerr":
+                case "headerf":
                 case "footer":
+                case "footerl":
+                case "footerr":
+                case "footerf":
                     group.Skip = true;
                     break;
                 case "shppict":
