@@ -63,13 +63,11 @@ public class RtfConverterTests
     public void RtfConversionRequired(string rtf, bool removeFields, bool expected) =>
         Assert.Equal(expected, Required(Create(ConversionFormat.RTFToRTF, rtf, removeFields)));
 
-    [Theory]
-    [InlineData(null, @"\u953?")]
-    public void RtfToRtfRemovesFields(int? codePage, string accent)
+    [Fact]
+    public void RtfToRtfRemovesFields()
     {
-        string rtf = Convert(Create(ConversionFormat.RTFToRTF, FieldRtf, true,
-            codePage == null ? null : Encoding.GetEncoding(codePage.Value)));
-        Assert.Contains("Caf" + accent + @" \u8364? Bob\par", rtf);
+        string rtf = Convert(Create(ConversionFormat.RTFToRTF, FieldRtf, true));
+        Assert.Contains(@"Caf\u953? \u8364? Bob\par", rtf);
         Assert.DoesNotContain(@"\field", rtf);
         Assert.DoesNotContain("MERGEFIELD", rtf);
         Assert.DoesNotContain("Hidden", rtf);
