@@ -93,6 +93,14 @@ public class RtfConverterTests
         Assert.EndsWith("\r\nPlain text}", Convert(Create(ConversionFormat.HTMLToRTF, "Plain\n text", false)));
 
     [Fact]
+    public void HtmlReadsDeclaredCharset()
+    {
+        IFormatConverter converter = Create(ConversionFormat.HTMLToRTF, "", false);
+        converter.Input = new MemoryStream(Encoding.GetEncoding(1252).GetBytes("<html><head><meta charset=\"windows-1252\"></head><body><p>Café crème</p></body></html>"));
+        Assert.Contains(@"Caf\u233? cr\u232?me", Convert(converter));
+    }
+
+    [Fact]
     public void ConvertWithoutStreamsThrows()
     {
         IFormatConverter converter = Create(ConversionFormat.RTFToRTF, FieldRtf, false);

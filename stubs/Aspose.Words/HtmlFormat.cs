@@ -15,11 +15,13 @@ namespace Aspose.Words
     {
         /// <summary>
         /// Reads text, paragraphs, links as HYPERLINK fields and data: URI pictures; head, script
-        /// and style are skipped. Text without tags is the text of the body.
+        /// and style are skipped. Text without tags is the text of the body. A given encoding wins,
+        /// else a byte order mark, else the charset that a meta tag declares, else UTF-8.
         /// </summary>
         internal static List<Node> Read(byte[] data, Encoding encoding, bool isMhtml)
         {
-            string html = new StreamReader(new MemoryStream(data), encoding ?? Encoding.UTF8, true).ReadToEnd();
+            Encoding declared = new HtmlDocument().DetectEncodingHtml(Encoding.GetEncoding(28591).GetString(data));
+            string html = new StreamReader(new MemoryStream(data), encoding ?? declared ?? Encoding.UTF8, encoding == null).ReadToEnd();
             if (isMhtml)
             {
                 Match header = Regex.Match(html, @"^MIME-Version:.*?\r?\n\r?\n", RegexOptions.Singleline | RegexOptions.IgnoreCase);
