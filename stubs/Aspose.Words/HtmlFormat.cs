@@ -20,8 +20,9 @@ namespace Aspose.Words
         /// </summary>
         internal static List<Node> Read(byte[] data, Encoding encoding, bool isMhtml)
         {
-            Encoding declared = new HtmlDocument().DetectEncodingHtml(Encoding.GetEncoding(28591).GetString(data));
-            string html = new StreamReader(new MemoryStream(data), encoding ?? declared ?? Encoding.UTF8, encoding == null).ReadToEnd();
+            string html = new StreamReader(new MemoryStream(data),
+                encoding ?? new HtmlDocument().DetectEncodingHtml(Encoding.GetEncoding(28591).GetString(data)) ?? Encoding.UTF8,
+                encoding == null).ReadToEnd();
             if (isMhtml)
             {
                 Match header = Regex.Match(html, @"^MIME-Version:.*?\r?\n\r?\n", RegexOptions.Singleline | RegexOptions.IgnoreCase);
