@@ -22,6 +22,7 @@ public static class DictionaryEqualityUtilities
     {
         if (items is null)
             return 0;
+        keyComparer ??= (items as Dictionary<Key, Value>)?.Comparer;
         KeyValuePairEqualityComparer<Key, Value> comparer = new()
         {
             KeyComparer = keyComparer,

@@ -90,7 +90,7 @@ public class ExcelReaderTests : IDisposable
         Assert.Equal("1,234.50 €", g.GetCellTextValue(0, 7));
         Assert.Equal(0.1234, g.GetCellPercentageValue(0, 8, out var places));
         Assert.Equal(2, places);
-        Assert.Equal("#DIV/0!", g.GetCellValue(0, 9));
+        Assert.Equal(new object[] { 42, 3.5, Unknown }, new[] { 0, 1, 9 }.Select(c => g.GetCellValue(0, c)));
         Assert.Equal("ab", g.GetCellValueAsString(0, 10));
     }
 

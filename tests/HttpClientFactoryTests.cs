@@ -11,6 +11,8 @@ public class HttpClientFactoryTests : RegistryTest
         Assert.Equal("http://h/", c.BaseAddress.AbsoluteUri);
         Assert.Null(HttpClientFactory.CreateCertificateValidationIgnoreHandler());
         Registry.SetValue(MmRegistryUtilities.MmRegistrySettingsLocation, "EnableInsecureCertificates", 1);
+        Assert.Null(HttpClientFactory.CreateCertificateValidationIgnoreHandler());
+        Registry.SetValue(MmRegistryUtilities.MmGlobalRegistrySettingsLocation, "EnableInsecureCertificates", 1);
         Assert.NotNull(HttpClientFactory.CreateCertificateValidationIgnoreHandler().ServerCertificateCustomValidationCallback);
         var v = typeof(HttpClientFactory).Assembly.GetName().Version;
         Assert.Equal($"MindManager/{v.Major}.{v.Minor}", HttpClientFactory.MmUserAgent);

@@ -50,14 +50,11 @@ namespace Aspose.Words
         }
 
         /// <summary>
-        /// Reads the whole stream from its start. Input that is not of the format asked throws.
+        /// Reads the stream from its current position to its end. Input that is not of the format
+        /// asked throws.
         /// </summary>
         public Document(Stream stream, LoadOptions loadOptions)
         {
-            if (stream.CanSeek)
-            {
-                stream.Position = 0;
-            }
             MemoryStream buffer = new MemoryStream();
             stream.CopyTo(buffer);
             byte[] data = buffer.ToArray();

@@ -44,7 +44,7 @@ namespace Elnerex.IO.Utilities
 
         private static Boolean AllowInsecureCertificates()
         {
-            var value = Registry.GetValue(MmRegistryUtilities.MmRegistrySettingsLocation,
+            var value = Registry.GetValue(MmRegistryUtilities.MmGlobalRegistrySettingsLocation,
                                           "EnableInsecureCertificates", false);
             return Convert.ToInt32(value) == 1;
         }

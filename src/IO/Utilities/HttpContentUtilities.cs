@@ -19,7 +19,7 @@ namespace Elnerex.IO.Utilities
                 json = JsonConvert.SerializeObject(source);
             }
 
-            HttpContent content = new StringContent(json, new UTF8Encoding());
+            HttpContent content = new StringContent(json, new UTF8Encoding(), "application/json");
 
             return content;
         }

@@ -39,6 +39,8 @@ namespace Elnerex.IO.Utilities
 				// Each call gets its own linked source, so the external token or a newer call for
 				// the same key cancels only this action.
 				tokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+				// Read once here, because the source may be disposed before the continuations run.
+				CancellationToken token = tokenSource.Token;
 				if (m_tasks.TryGetValue(actionId, out Tuple<Task<TResult>, CancellationTokenSource> tuple))
 				{
 					prevTask = tuple.Item1;
@@ -48,7 +50,7 @@ namespace Elnerex.IO.Utilities
 					tuple.Item2.Cancel();
 					// node_1 => node_2 => node_3
 					// node_2 is not resolved when node_3 is created, we need to create a node_4 after node_2 instead of node_3
-					actionTask = prevTask.ContinueWith(pt => actionToChain(tokenSource.Token)).Unwrap();
+					actionTask = prevTask.ContinueWith(pt => actionToChain(token)).Unwrap();
 				}
 				//if we do not have the related task in the list, enqueue directly
 				else
@@ -81,7 +83,7 @@ namespace Elnerex.IO.Utilities
 						{
 							// The action may end cancelled by a token other than this source's.
 							ret = tokenSource.IsCancellationRequested ?
-								TaskUtilities.CreateCanceledTask<TResult>(tokenSource.Token) :
+								TaskUtilities.CreateCanceledTask<TResult>(token) :
 								TaskUtilities.CreateCanceledTask<TResult>();
 						}
 						else

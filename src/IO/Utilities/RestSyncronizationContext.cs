@@ -25,10 +25,15 @@ namespace Elnerex.IO.Utilities
 		/// </summary>
 		public static void DisposeSynchronizationContext()
 		{
-			// The static field is not reset, so later calls still use this same instance.
+			// The next SetSynchronizationContext or Post creates a new instance.
 			if (_synchronizationContext != null)
 			{
 			   _synchronizationContext.Dispose();
+			   if (SynchronizationContext.Current == _synchronizationContext)
+			   {
+				   SynchronizationContext.SetSynchronizationContext(null);
+			   }
+			   _synchronizationContext = null;
 			}
 		}
 
@@ -45,7 +50,7 @@ namespace Elnerex.IO.Utilities
 				// this thread.
 				WindowsFormsSynchronizationContext.AutoInstall = false;
 				// Every thread that calls this shares the same static instance.
-				SynchronizationContext.SetSynchronizationContext(_synchronizationContext);
+				SynchronizationContext.SetSynchronizationContext(_synchronizationContext ?? (_synchronizationContext = new WindowsFormsSynchronizationContext()));
 			}
 		}
 
@@ -55,7 +60,7 @@ namespace Elnerex.IO.Utilities
 		public static void Post(SendOrPostCallback callback, object state = null)
 		{
 			// Posts to the shared instance whatever the calling thread's current context is.
-			_synchronizationContext.Post(callback, state);
+			(_synchronizationContext ?? (_synchronizationContext = new WindowsFormsSynchronizationContext())).Post(callback, state);
 		}
 		#endregion
 
@@ -76,7 +81,7 @@ namespace Elnerex.IO.Utilities
 		/// <summary>
 		/// The specified sync context.
 		/// </summary>
-		private static readonly WindowsFormsSynchronizationContext _synchronizationContext =
+		private static WindowsFormsSynchronizationContext _synchronizationContext =
 			new WindowsFormsSynchronizationContext();
 		#endregion
 	}

@@ -144,8 +144,9 @@ namespace Elnerex.IO.Utilities
 		/// <param name="segments">Segments that should combine uri.</param>
 		public static Uri Combine(Uri uri, System.Collections.Generic.IEnumerable<string> segments)
 		{
-			// AbsoluteUri is never blank, so the string overload does not return null here.
-			return new Uri(Combine(uri.AbsoluteUri, segments));
+			// The path part is never blank, so the string overload does not return null here. The
+			// query and fragment stay after the combined path.
+			return new Uri(Combine(uri.GetLeftPart(UriPartial.Path), segments) + uri.Query + uri.Fragment);
 		}
 
 		/// <summary>
@@ -154,8 +155,8 @@ namespace Elnerex.IO.Utilities
 		public static string CreateQuery(NameValueCollection parameters,
 		                                 MultipleValuesStyle multiplyValues = MultipleValuesStyle.Array)
 		{
-			// Only values are escaped; keys are written as they are, in AllKeys order. An unknown
-			// style gives an empty string.
+			// Only values are escaped; keys are written as they are, in AllKeys order. A flag
+			// without "=" has a null key and is written alone. An unknown style gives an empty string.
 			StringBuilder query = new StringBuilder();
 			switch (multiplyValues)
 			{
@@ -170,7 +171,7 @@ namespace Elnerex.IO.Utilities
 							{
 								query.Append("&");
 							}
-							query.Append($"{key}={Uri.EscapeDataString(value)}");
+							query.Append(key == null ? Uri.EscapeDataString(value) : $"{key}={Uri.EscapeDataString(value)}");
 						}
 					}
 					break;
@@ -183,8 +184,8 @@ namespace Elnerex.IO.Utilities
 						}
 						// The joining commas stay literal, while commas inside a value are
 						// escaped, so a=[1,2] gives "a=1,2".
-						string values = String.Join(",", parameters.GetValues(key).Select(v => Uri.EscapeDataString(v)));
-						query.Append($"{key}={values}");
+						string values = String.Join(key == null ? "&" : ",", parameters.GetValues(key).Select(v => Uri.EscapeDataString(v)));
+						query.Append(key == null ? values : $"{key}={values}");
 					}
 					break;
 			}

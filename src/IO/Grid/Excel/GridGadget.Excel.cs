@@ -275,11 +275,9 @@ namespace Elnerex.IO.Grid.Excel
                             val = GridValueType.Unknown;
                             break;
                         case CellValueType.IsNumeric:
-                            val = ExcelUtils.IsInteger(cell.DoubleValue) ? cell.IntValue : cell.DoubleValue;
+                            val = ExcelUtils.IsInteger(cell.DoubleValue) ? (object) cell.IntValue : cell.DoubleValue;
                             break;
                     }
-
-                    val = cell.Value;
                 }
                 catch (Exception e)
                 {

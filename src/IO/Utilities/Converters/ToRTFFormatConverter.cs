@@ -112,6 +112,7 @@ namespace Elnerex.IO.Utilities.Converters
 							using (MemoryStream intermediateStream = new MemoryStream())
 							{
 								doc.Save(intermediateStream, SaveFormat.Mhtml);
+								intermediateStream.Position = 0;
 								
 								// Create document from the intermediate format.
 								doc = new Document(intermediateStream);
