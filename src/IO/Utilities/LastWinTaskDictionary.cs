@@ -57,7 +57,7 @@ namespace Elnerex.IO.Utilities
 				{
 					// With no predecessor, the action runs synchronously up to its first await
 					// while m_lock is held.
-					actionTask = actionToChain(tokenSource.Token);
+					actionTask = actionToChain(token);
 				}
 
 				// Detach from the dictionary when it is completed

@@ -50,7 +50,7 @@ namespace Elnerex.IO.Utilities
 				// this thread.
 				WindowsFormsSynchronizationContext.AutoInstall = false;
 				// Every thread that calls this shares the same static instance.
-				SynchronizationContext.SetSynchronizationContext(_synchronizationContext ?? (_synchronizationContext = new WindowsFormsSynchronizationContext()));
+				SynchronizationContext.SetSynchronizationContext(SharedContext);
 			}
 		}
 
@@ -60,7 +60,7 @@ namespace Elnerex.IO.Utilities
 		public static void Post(SendOrPostCallback callback, object state = null)
 		{
 			// Posts to the shared instance whatever the calling thread's current context is.
-			(_synchronizationContext ?? (_synchronizationContext = new WindowsFormsSynchronizationContext())).Post(callback, state);
+			SharedContext.Post(callback, state);
 		}
 		#endregion
 
@@ -77,6 +77,12 @@ namespace Elnerex.IO.Utilities
 		#endregion
 
 		#region Private Attributes
+
+		/// <summary>
+		/// The shared sync context, created again after DisposeSynchronizationContext.
+		/// </summary>
+		private static WindowsFormsSynchronizationContext SharedContext =>
+			_synchronizationContext ?? (_synchronizationContext = new WindowsFormsSynchronizationContext());
 
 		/// <summary>
 		/// The specified sync context.
