@@ -8,14 +8,14 @@ namespace Elnerex.IO.Utilities
     {
         public delegate void HttpClientInitializer(HttpClient client);
 
-        private static readonly Lazy<String> s_lazyUserAger = new Lazy<String>(() => {
+        private static readonly Lazy<String> s_lazyUserAgent = new Lazy<String>(() => {
             var version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
             return $"MindManager/{ version.Major }.{ version.Minor }";
         });
 
         public static String MmUserAgent
         {
-            get { return s_lazyUserAger.Value; }
+            get { return s_lazyUserAgent.Value; }
         }
 
         public static HttpClient Create(HttpClientInitializer initializer = null)

@@ -19,9 +19,9 @@ namespace Elnerex.IO.Utilities
                 }
                 if (null != innerException)
                 {
-                    Exception cutomerException = exceptionBuilder?.Invoke(innerException);
+                    Exception customException = exceptionBuilder?.Invoke(innerException);
 
-                    throw cutomerException ?? innerException;
+                    throw customException ?? innerException;
                 }
             }
         }
