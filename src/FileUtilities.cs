@@ -16,8 +16,8 @@ public static class FileUtilities
 
     public static string GetUniqueDirectory(string path, string suggestedName)
     {
-        string allowedChars = new(Path.GetInvalidPathChars());
-        Regex r = new (string.Format("[{0}]", Regex.Escape(allowedChars)));
+        string invalidChars = new(Path.GetInvalidPathChars());
+        Regex r = new (string.Format("[{0}]", Regex.Escape(invalidChars)));
         path = r.Replace(path, "");
         suggestedName = r.Replace(suggestedName, "");
 
@@ -32,12 +32,12 @@ public static class FileUtilities
     
     public static string MakeUniqueFilename(string path, string suggestedName)
     {
-        string allowedChars = new (Path.GetInvalidFileNameChars());
-        Regex r = new (string.Format("[{0}]", Regex.Escape(allowedChars)));
+        string invalidChars = new (Path.GetInvalidFileNameChars());
+        Regex r = new (string.Format("[{0}]", Regex.Escape(invalidChars)));
         suggestedName = r.Replace(suggestedName, "");
 
-        allowedChars = new (Path.GetInvalidPathChars());
-        r = new (string.Format("[{0}]", Regex.Escape(allowedChars)));
+        invalidChars = new (Path.GetInvalidPathChars());
+        r = new (string.Format("[{0}]", Regex.Escape(invalidChars)));
         path = r.Replace(path, "");
         
         var newFilename = Path.Combine(path, suggestedName);
