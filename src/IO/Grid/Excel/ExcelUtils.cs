@@ -38,7 +38,7 @@ namespace Elnerex.IO.Grid.Excel
 
             if (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
             {
-                return HyperLinkType.FaqAddress;
+                return HyperLinkType.HttpAddress;
             }
 
             return uri.IsFile ? HyperLinkType.FilePath : HyperLinkType.Other;

@@ -320,7 +320,7 @@ namespace Elnerex.IO.Grid.Excel
                             switch (hyperLinkType)
                             {
                                 case HyperLinkType.FtpAddress:
-                                case HyperLinkType.FaqAddress:
+                                case HyperLinkType.HttpAddress:
                                     // do nothing
                                     break;
                                 case HyperLinkType.FilePath:

@@ -15,7 +15,7 @@ namespace Elnerex.IO.Grid.Excel
         /// <summary>
         /// A web address (http or https).
         /// </summary>
-        FaqAddress,
+        HttpAddress,
 
         /// <summary>
         /// A file: URI, or a local, UNC or relative path.
