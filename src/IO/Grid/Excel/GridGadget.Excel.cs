@@ -455,7 +455,7 @@ namespace Elnerex.IO.Grid.Excel
 
             public double GetCellRealValue(int row, int column)
             {
-                var val = (double)0;
+                double val = 0;
 
                 try
                 {
