@@ -86,14 +86,12 @@ namespace Example
             File.WriteAllBytes(outputPath, output.ToArray());
 
             Console.WriteLine($"wrote {outputPath}");
-            using (var rtf = File.OpenRead(outputPath))
+            output.Position = 0;
+            foreach (var (image, index) in ImageExtractUtilities.CreateRTFImageExtractor().ExtractImages(output).Select((image, index) => (image, index + 1)))
             {
-                foreach (var (image, index) in ImageExtractUtilities.CreateRTFImageExtractor().ExtractImages(rtf).Select((image, index) => (image, index + 1)))
-                {
-                    var imagePath = $"{name}.{index}.png";
-                    File.WriteAllBytes(imagePath, image.ToArray());
-                    Console.WriteLine($"wrote {imagePath}");
-                }
+                var imagePath = $"{name}.{index}.png";
+                File.WriteAllBytes(imagePath, image.ToArray());
+                Console.WriteLine($"wrote {imagePath}");
             }
 
             return true;
